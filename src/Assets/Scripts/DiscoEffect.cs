@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DiscoEffect : MonoBehaviour {
+	
+	public PowerupsManager pManager;
+	
+	private void ApplyVanityEffect()
+	{
+		pManager.buffed = true;
+	}
+}

@@ -1,0 +1,100 @@
+using UnityEngine;
+using System.Collections;
+
+public class GhostShell : MonoBehaviour
+{
+    public PlayerCollision playerCollision;
+    
+    PowerupsManager pUpManager;
+    
+    public SkinnedMeshRenderer playerMesh;
+
+    Material originalPlayerMaterial;
+    public Material ghostMaterial;
+
+    bool ghostOn;
+
+    public float duration;
+
+    void Activate (PowerupsManager _pUpManager)
+    {   
+    	pUpManager = _pUpManager;
+    	
+        originalPlayerMaterial = playerMesh.material;
+
+        GhostMaterial(true);
+
+        playerCollision.ActivateGhost();
+
+        if (pUpManager.buffed)  duration *= 1.5f;
+
+        StartCoroutine("DeactivationSequence");
+    }
+
+    void GhostMaterial (bool on)
+    {
+        if (on)
+        {
+            playerMesh.material = ghostMaterial;
+        }
+        else
+        {
+            playerMesh.material = originalPlayerMaterial;
+        }
+    }
+
+    void Deactivate ()
+    {
+        SendMessage("DeactivationSequence", SendMessageOptions.DontRequireReceiver);
+
+        GhostMaterial(false);
+
+        if (ghostOn)
+        {
+            StopCoroutine("DeactivationSequence");
+            ghostOn = false;
+        }
+
+        playerCollision.DeactivateGhost();
+    }
+
+    void ReportToManager ()
+    {
+        pUpManager.CleanUpPowerUps(false);
+    }
+
+    IEnumerator DeactivationSequence ()
+    {
+        ghostOn = true;
+
+        yield return new WaitForSeconds(duration-2);
+
+        GhostMaterial(false);
+
+        yield return new WaitForSeconds(0.2f);
+
+        GhostMaterial(true);
+
+        yield return new WaitForSeconds(0.2f);
+
+        GhostMaterial(false);
+
+        yield return new WaitForSeconds(0.2f);
+
+        GhostMaterial(true);
+
+        yield return new WaitForSeconds(0.2f);
+
+        GhostMaterial(false);
+        
+         yield return new WaitForSeconds(0.2f);
+
+        GhostMaterial(true);
+
+        yield return new WaitForSeconds(0.2f);
+
+        Deactivate();
+
+        ReportToManager();
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MusicController : MonoBehaviour {
+	
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

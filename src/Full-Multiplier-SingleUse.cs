@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FullMultiplierSingleUse : MonoBehaviour {
+
+    public GameController gameController;
+
+    void Activate()
+    {
+        gameController.FullMultiplier();
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class SingleUseItems : MonoBehaviour {
+
+	public Transform[] singleUseItems;
+
+	public int GetSingleUseItems () {
+		
+		int count = 0;
+		
+		for (int i=0; i<singleUseItems.Length; i++) {
+		
+			StoreItem item = singleUseItems[i].gameObject.GetComponent <StoreItem>();
+			
+			if (item.state == StoreItemState.Equipped && item.quantity > 0) {
+				count ++;
+			}
+		}
+		
+		return count;
+	}
+	
+	void CheckSingleUse () {
+		
+		int singleUseItemsCount = GetSingleUseItems();
+		
+	}
+		
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SpinRotationCenter : MonoBehaviour {
+
+	public Transform top;
+	public Transform bottom;
+	public Transform left;
+	public Transform right;
+	
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class PowerCrystal : MonoBehaviour {
+    public SpecialPowersManager specialPowerManager;
+
+    //called when player collects pickup
+
+    public void ActivateCrystal()
+    {
+        specialPowerManager.ActivateCurrentPower();
+    }
+
+    
+	
+}
