@@ -12,7 +12,7 @@ public class SingleUseItems : MonoBehaviour {
 		
 			StoreItem item = singleUseItems[i].gameObject.GetComponent <StoreItem>();
 			
-			if (item.state == StoreItemState.Equipped && item.quantity > 0) {
+			if (item.state == StoreItemState.AVAILABLE && item.quantity > 0) {
 				count ++;
 			}
 		}

@@ -141,6 +141,8 @@ float timeleft = 0.5f;
 		missions.hudController = hud;
 		
 		store = gameSettings.transform.Find("[Store]").GetComponent<StoreManager>();
+		activeCompanion = store.companionItems.GetEquippedCompanion();
+		if(activeCompanion >= 0)	sceneCompanions[activeCompanion].SetActive(true);
 		gui = GetComponent<GUIController>();
 
 		float totalChance = 0;
@@ -198,6 +200,12 @@ float timeleft = 0.5f;
 		
 		player.ActivatePlayer();
 		
+		if(activeCompanion >= 0)
+		{
+			companions[activeCompanion].SetActive(true);
+			companions[activeCompanion].SendMessage("Activate");
+		}
+		
 		paused = false;
 		gameEnded = false;
 
@@ -242,8 +250,6 @@ float timeleft = 0.5f;
 
 		StopCoroutine("ListenForPause");
 
-		gameSettings.Save();
-		
 		missions.PlayerProcceededOnMission("lostMission");
 
 		AudioManager.SetMusicVolume(0.3f);
@@ -264,6 +270,8 @@ float timeleft = 0.5f;
 		gameSettings.journeyTime += Mathf.Round(gameTime);
 		
 		store.IncreaseMoney(coinsCollected);
+		
+		gameSettings.Save();
 		
 		gameEnded = true;
 

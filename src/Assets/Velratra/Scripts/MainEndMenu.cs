@@ -60,7 +60,7 @@ public class MainEndMenu : MonoBehaviour {
 
         yield return new WaitForSeconds(1.5f);
 
-        if (gameSettings.bestScore < gameController.score)
+        if (gameSettings.bestScore <= gameController.score)
         {
             newBestNotification.SetActive(true);
             panelAnimation.Play("endMenu_newBest");

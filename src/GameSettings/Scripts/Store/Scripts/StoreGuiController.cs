@@ -77,6 +77,12 @@ public class StoreGUIController : MonoBehaviour
     {
         LoadStore(StorePanels.SINGLEUSE);
     }
+
+    // the store scene's back button
+    void BackToGame()
+    {
+        gameSettings.LoadNewLevel(Levels.Game);
+    }
     public void LoadCashStore()
     {
         cashStore.SetActive(true);
