@@ -61,13 +61,12 @@ public static partial class GameScene
 		controller.specialPowersManager = powers;
 		controller.doubleCoin = Add<DoubleCoin> (controllerObj, d => { d.gameController = controller; d.goldeneyePath = "/[Vanity]/Goldeneye"; });
 
-		// ChallengeRewardManager with its rewards (rubies, coins)
+		// ChallengeRewardManager with its rewards (rubies, coins), paid into the persistent [Store]
 		GameObject rewards = Obj ("ChallengeRewards");
 		int[][] r = { new[] { 5, 0 }, new[] { 0, 500 }, new[] { 2, 250 }, new[] { 10, 0 } };
 		for (int i = 0; i < r.Length; i++)
 			Comp<RewardConfig> ("Reward" + (i + 1), rewards.transform, c => { c.rubies = r[i][0]; c.coins = r[i][1]; });
-		GameObject settings = GameObject.FindWithTag ("GameSettings");
-		Add<ChallengeRewardManager> (rewards, m => m.store = settings != null ? settings.transform.Find ("[Store]").GetComponent<StoreManager> () : null);
+		Add<ChallengeRewardManager> (rewards, m => m.store = GameObject.FindWithTag ("GameSettings").transform.Find ("[Store]").GetComponent<StoreManager> ());
 
 		prefabs.SetActive (false);
 	}
@@ -93,8 +92,8 @@ public static partial class GameScene
 
 	#region camera and world
 
-	// The game camera, with what travels with it: the challenge position, the death trigger and,
-	// anchored to the screen edges, the enemies collector (left) and the shots' safe zones.
+	// The game camera, with what travels with it: the challenge position and, anchored to the
+	// screen edges, the enemies collector (left) and the safe zones where shots end.
 	static void BuildCamera ()
 	{
 		GameObject go = Obj ("_GameCamera");
@@ -177,12 +176,11 @@ public static partial class GameScene
 
 		// The tunnel, and the end of the world where it waits for the camera.
 		GameObject end = Obj ("TunnelEnd", null, TunnelEnd, 0, 0);
-		gameCamera.tunnel = Comp<TransitionTunnel> ("Tunnel", null, t => {
+		gameCamera.tunnel = Add<TransitionTunnel> (Obj ("Tunnel", null, TunnelStart, 0, 0), t => {
 			t.gameController = controller;
 			t.gameCamera = cam;
 			t.endPosition = end.transform;
 		});
-		gameCamera.tunnel.transform.position = new Vector3 (TunnelStart, 0, 0);
 
 		// No more enemy packs near the end, no pack past ChallengesEndPoint; the ship reaching the
 		// end sends the camera back (RepositionTrigger -> GameCamera.Reset).

@@ -38,6 +38,7 @@ public static partial class GameScene
 		Comp<UITexture> ("portrait_bg", friend.transform);
 		Add<FriendItem> (friend);
 
+		Add<PlayHavenContent> (t.gameObject);
 		Add<MainMenu> (t.gameObject, m => { m.guiController = gui; m.soundCheckbox = sound; m.storeNotification = badge; m.blackPanels = black; });
 		return t.gameObject;
 	}
@@ -221,6 +222,7 @@ public static partial class GameScene
 		Button ("Retry", results, controllerObj, "Retry", "Retry", "Jogar de novo");
 		Button ("Back", results, controllerObj, "BackToMenu", "Menu", "Menu");
 		Button ("Store", results, results.gameObject, "LoadStore", "Store", "Loja");
+		Add<PlayHavenContent> (results.gameObject);
 		Add<MainEndMenu> (results.gameObject, m => {
 			m.gameController = controller;
 			m.scoreLabel = score;

@@ -71,6 +71,8 @@ public static partial class GameScene
 		for (int i = 0; i < count; i++)
 			Coin (pack, i * 1.2f, y + amplitude * Mathf.Sin (i * 0.6f));
 		Add<CoinPack> (pack.gameObject);
+		// passing coins reports the distance flown to the distance missions
+		Add<ReportMission> (pack.gameObject, r => r.missionType = "distanceMission");
 		return pack;
 	}
 
@@ -124,7 +126,7 @@ public static partial class GameScene
 		return Add<Health> (enemy, h => {
 			h.deathMessageObj = pack.gameObject;
 			h.maxHealth = hp;
-			h.powerPercent = 12;
+			h.powerPercent = 8;
 			h.collisionContainer = collision;
 			h.deathSoundID = 7;
 		});

@@ -239,9 +239,10 @@ public static partial class GameScene
 		graphic.localEulerAngles = new Vector3 (0, 90, 0);
 		GameObject gun = Obj ("SentryGun", sentry.transform);
 		Add<GunConfig> (gun, c => { c.shootingPosition = graphic; c.fireFxPos = graphic; c.foleyIndex = -1; });
-		for (int i = 0; i < 20; i++)
+		// it fires at each step while a target is locked: its few shots, back when they hit, pace it
+		for (int i = 0; i < 3; i++)
 			Add<NormalShot> (Shot ("Shot" + (i + 1), gun.transform, 0.2f, 90, ShotsLayer, true));
-		Add<EnemyNormalShotGun> (gun, g => { g.shotDamage = 0.1f; g.shotSpeed = 50; g.playerShot = true; g.getRotation = true; });
+		Add<EnemyNormalShotGun> (gun, g => { g.shotDamage = 0.5f; g.shotSpeed = 40; g.playerShot = true; g.getRotation = true; });
 		Add<SentryCompanion> (sentry, s => {
 			s.range = 15;
 			s.fireDelay = 0.3f;

@@ -41,7 +41,7 @@ public class FatShot : MonoBehaviour {
     {
         fatOn = true;
         yield return new WaitForSeconds(duration);
-        Deactivate();
+        SendMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
         ReportToManager();
     }
 }

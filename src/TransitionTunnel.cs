@@ -36,7 +36,11 @@ public class TransitionTunnel : MonoBehaviour {
 		if (toEnd)
 			transform.position = endPosition.position;
 		else
+		{
+			// the world looped: no challenges until the camera passes the tunnel again
+			gameController.NoMoreChallenges (true);
 			transform.position = startPosition;
+		}
 	}
 
 }

@@ -5,7 +5,7 @@ public class PowerCrystal : MonoBehaviour {
 
     //called when player collects pickup
 
-    public void ActivateCrystal()
+    public void Collect()
     {
         specialPowerManager.ActivateCurrentPower();
     }

@@ -45,8 +45,6 @@ public class GhostShell : MonoBehaviour
 
     void Deactivate ()
     {
-        SendMessage("DeactivationSequence", SendMessageOptions.DontRequireReceiver);
-
         GhostMaterial(false);
 
         if (ghostOn)
@@ -93,7 +91,7 @@ public class GhostShell : MonoBehaviour
 
         yield return new WaitForSeconds(0.2f);
 
-        Deactivate();
+        SendMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
 
         ReportToManager();
     }
