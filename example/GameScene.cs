@@ -72,13 +72,14 @@ public static partial class GameScene
 	}
 
 	// Which layers meet: the ship meets enemies, their shots, pickups and the world triggers; its
-	// shots meet enemies and the screen limits; the limits collect enemies, pickups and enemy shots.
+	// shots meet enemies and the screen limits; the limits collect enemies and enemy shots (a pickup
+	// meeting them would count as collected).
 	static void CollisionMatrix ()
 	{
 		int[][] meet = {
 			new[] { PlayerLayer, EnemiesLayer }, new[] { PlayerLayer, PickupsLayer }, new[] { PlayerLayer, WorldLayer },
 			new[] { PlayerLayer, EnemyShotsLayer }, new[] { ShotsLayer, EnemiesLayer }, new[] { ShotsLayer, LimitsLayer },
-			new[] { EnemiesLayer, LimitsLayer }, new[] { PickupsLayer, LimitsLayer }, new[] { EnemyShotsLayer, LimitsLayer },
+			new[] { EnemiesLayer, LimitsLayer }, new[] { EnemyShotsLayer, LimitsLayer },
 		};
 		for (int a = PlayerLayer; a <= EnemyShotsLayer; a++)
 			for (int b = PlayerLayer; b <= EnemyShotsLayer; b++)
@@ -156,7 +157,8 @@ public static partial class GameScene
 		GameObject gameBG = Hidden (Obj ("GameBG"));
 		Add<OptimizationControl> (Obj ("Nebula", gameBG.transform, 0, 0, 60));
 		Add<OptimizationControl> (Obj ("SpaceDust", gameBG.transform, 0, 0, 30));
-		GameObject bgBots = Obj ("BGBots", null, 0, 0, 50);
+		// hidden until InitialSequence shows them, so that their RotateInPlace starts after GameController.CheckFPS
+		GameObject bgBots = Hidden (Obj ("BGBots", null, 0, 0, 50));
 		for (int i = 0; i < 3; i++)
 			Add<RotateInPlace> (Obj ("BGBot" + (i + 1), bgBots.transform, 6 * i - 6, 4, 0), r => { r.z = 20; r.random = true; r.onStart = true; });
 

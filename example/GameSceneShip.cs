@@ -231,7 +231,8 @@ public static partial class GameScene
 	// Companions in [Companions] order, beside the ship until the one equipped joins a run.
 	static void BuildCompanions ()
 	{
-		GameObject magnet = Obj ("MagnetCompanion", ship, -1.5f, 1.5f, 0);
+		// close by: the coins it pulls in circle it, and must meet the ship
+		GameObject magnet = Obj ("MagnetCompanion", ship, -0.5f, 0.5f, 0);
 		Add<MangetCompanion> (magnet, m => { m.attractionRange = 6; m.coinLayer = Mask (PickupsLayer); });
 
 		GameObject sentry = Obj ("SentryCompanion", ship, -1.5f, -1.5f, 0);

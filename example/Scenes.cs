@@ -250,11 +250,11 @@ public static class Scenes
 		GameObject singleUse = Build.Obj ("[SingleUse]", root.transform);
 		StoreItem[] once = {
 			Item (store, singleUse.transform, "InstaLemonaid", "Insta Lemon Aid", "Limonada Instantânea",
-				"Start a flight with the spread gun.", "Comece um voo com a arma de tiro múltiplo.", new float[] { 100 }, new float[] { 1 }),
+				"Start a flight with the spread gun.", "Comece um voo com a arma de tiro múltiplo.", new float[] { 40 }, new float[] { 1 }),
 			Item (store, singleUse.transform, "FullMultiplierSingleUse", "Insta Multiplier", "Multiplicador Instantâneo",
-				"Start a flight with the full multiplier.", "Comece um voo com o multiplicador no máximo.", new float[] { 150 }, new float[] { 1 }),
+				"Start a flight with the full multiplier.", "Comece um voo com o multiplicador no máximo.", new float[] { 60 }, new float[] { 1 }),
 			Item (store, singleUse.transform, "Speedy", "Speedy", "Veloz",
-				"Fly faster for a whole flight.", "Voe mais rápido por um voo inteiro.", new float[] { 120 }, new float[] { 1 }),
+				"Fly faster for a whole flight.", "Voe mais rápido por um voo inteiro.", new float[] { 50 }, new float[] { 1 }),
 		};
 		foreach (StoreItem s in once)
 			s.canHaveMultiple = true;

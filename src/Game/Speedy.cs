@@ -10,6 +10,7 @@ public class Speedy : MonoBehaviour {
 		for (int i=0; i<gameController.gameSpeeds.Length; i++) {
 			gameController.gameSpeeds[i] *= speedMultiplier;
 		}
+		gameController.ResetGameSpeed ();
 		
 	}
 		

@@ -106,7 +106,6 @@ public class PlayerControl : MonoBehaviour {
         canMove = true;
         canShoot = true;
         grabGraphic.SetActive(true);
-        StartCoroutine(MovementControl());
         collisionControl.DeactivateGhost();
         yield return new WaitForSeconds(1.5f);
         animationControl.GoIdle();
