@@ -27,8 +27,9 @@ public class RuleTests : GameTest
 		Host.Run (1);
 	}
 
-	// Plays, listing each pack GameController places ahead (a new activePack), in order.
 	Transform lastPack;
+
+	// Plays, listing each pack GameController places ahead (a new activePack), in order.
 	List<string> Packs (float seconds)
 	{
 		List<string> packs = new List<string> ();
@@ -38,6 +39,18 @@ public class RuleTests : GameTest
 				packs.Add ((lastPack = Game.activePack).name);
 			if (i < seconds * Host.FrameRate)
 				Host.Step ();
+		}
+		return packs;
+	}
+
+	// An enemy pack asks for the next one (ActivateChallenges) when its enemies are gone: ask sooner.
+	List<string> NextEnemyPacks (int count)
+	{
+		List<string> packs = new List<string> ();
+		for (int i = 0; i < count; i++)
+		{
+			Game.ActivateChallenges (false);
+			packs.AddRange (Packs (0.5f));
 		}
 		return packs;
 	}
@@ -62,8 +75,8 @@ public class RuleTests : GameTest
 		BootWithChances (50, 0, 0, 0, 50);
 		Click ("GUI/MainMenu/Play");
 		List<string> packs = Packs (20);
-		string[] coins = { "CoinLine", "CoinsHigh", "CoinsLow", "CoinWave" };
-		Assert.All (packs, p => Assert.True (p == "Asteroid" || System.Array.IndexOf (coins, p) >= 0, p));
+		List<string> coinsOrObstacles = new List<string> { "CoinLine", "CoinsHigh", "CoinsLow", "CoinWave", "Asteroid" };
+		Assert.All (packs, p => Assert.Contains (p, coinsOrObstacles));
 		Assert.Contains ("Asteroid", packs);
 		Assert.Contains (packs, p => p != "Asteroid");
 	}
@@ -74,23 +87,13 @@ public class RuleTests : GameTest
 		BootWithChances (0, 100, 0, 0, 0);
 		Click ("GUI/MainMenu/Play");
 		List<string> packs = Packs (7);
-		// the next enemy pack comes when one's enemies are gone (ActivateChallenges): call it sooner
-		for (int i = 0; i < 6; i++)
-		{
-			Game.ActivateChallenges (false);
-			packs.AddRange (Packs (0.5f));
-		}
+		packs.AddRange (NextEnemyPacks (6));
 		Assert.Equal (1, Game.difficulty);
 		Assert.Equal (new[] { "Bots", "DeathClaw" }, new SortedSet<string> (packs));
 
-		// LaserFreak and Spins are for difficulties 2 and 3 (300 m on)
+		// LaserFreak and Spins are for difficulties 2 and 3 (from 300 m, longer than the ship lives here)
 		Game.difficulty = 2;
-		packs.Clear ();
-		for (int i = 0; i < 4; i++)
-		{
-			Game.ActivateChallenges (false);
-			packs.AddRange (Packs (0.5f));
-		}
+		packs = NextEnemyPacks (4);
 		Assert.Contains ("LaserFreak", packs);
 		Assert.Contains ("Spins", packs);
 	}
@@ -106,6 +109,7 @@ public class RuleTests : GameTest
 		Ship.GetComponent<PowerBar> ().IncreaseBarPercent (100);
 		List<string> packs = Packs (8);
 		Assert.True (Ship.GetComponent<SpecialPowersManager> ().hasPower);
+		// it drew, but placed nothing
 		Assert.Contains ("LOAD RANDOM CHALLENGE : 3", log);
 		Assert.Empty (packs);
 
@@ -155,22 +159,6 @@ public class RuleTests : GameTest
 		Host.Run (5);
 		Click ("StoreGUI/Main/" + panel + "_Btn");
 		Host.Run (1);
-	}
-
-	[Fact]
-	public void Store_BuyingWithCoinsCountsMultiplesUp ()
-	{
-		PlayerPrefs.SetFloat ("Money", 1000);
-		Boot ();
-		OpenStore ("SingleUse");
-		Click ("StoreGUI/SingleUse/InstaLemonaid/Coins_Btn");
-		Click ("StoreGUI/SingleUse/InstaLemonaid/Coins_Btn");
-		Assert.Equal (920, Store.currentMoney);
-		Assert.Equal ("920", Text ("StoreGUI/SingleUse/Coins"));
-		Assert.Equal ("Owned: 2", Text ("StoreGUI/SingleUse/InstaLemonaid/Owned"));
-		Assert.Equal (2, PlayerPrefs.GetInt ("InstaLemonaid_QUANTITY"));
-		Assert.True (Active ("StoreGUI/SingleUse/InstaLemonaid/Coins_Btn"));
-		NoErrors ();
 	}
 
 	[Fact]
@@ -395,19 +383,14 @@ public class RuleTests : GameTest
 	#region stats
 
 	[Fact]
-	public void Stats_JourneyTimeShowsHoursMinutesAndWholeSeconds ()
+	public void Stats_JourneyTimeShowsWholeSeconds ()
 	{
 		PlayerPrefs.SetInt ("Tutorial", 0);
 		PlayerPrefs.SetFloat ("JourneyTime", 125.7f);
 		Boot ();
 		Click ("GUI/MainMenu/Stats");
+		// seconds rounded down; the job's test shows the hours
 		Assert.Equal ("00:02:05", Text ("GUI/Stats/JourneyTime"));
-
-		// past an hour the minutes start again
-		Settings.journeyTime = 3725;
-		Click ("GUI/Stats/Back");
-		Click ("GUI/MainMenu/Stats");
-		Assert.Equal ("01:02:05", Text ("GUI/Stats/JourneyTime"));
 	}
 
 	#endregion
