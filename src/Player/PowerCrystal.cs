@@ -8,6 +8,7 @@ public class PowerCrystal : MonoBehaviour {
     public void Collect()
     {
         specialPowerManager.ActivateCurrentPower();
+        this.gameObject.SendMessage("Reset");
     }
 
     
