@@ -68,6 +68,16 @@ public abstract class GameTest
 		get { return Settings.transform.Find ("[Store]").GetComponent<StoreManager> (); }
 	}
 
+	protected static GameController Game
+	{
+		get { return GameObject.FindWithTag ("GameController").GetComponent<GameController> (); }
+	}
+
+	protected static Transform Ship
+	{
+		get { return GameObject.FindWithTag ("MainPlayer").transform; }
+	}
+
 	protected static StoreItem Item (string path)
 	{
 		return Settings.transform.Find ("[Store]/" + path).GetComponent<StoreItem> ();

@@ -38,7 +38,7 @@ public class JobTests : GameTest
 		Assert.DoesNotContain ("sound [Audio]: 25", Player.Show ());
 		Host.Run (5.6f);
 		Assert.Equal (new Vector3 (-5, 0, 20), Ship.localPosition);
-		Assert.True (Controller.distanceRan > 100);
+		Assert.True (Game.distanceRan > 100);
 		Assert.False (Active ("GUI/Flash"));
 		NoErrors ();
 	}
@@ -70,7 +70,7 @@ public class JobTests : GameTest
 		Boot ();
 		StartRun ();
 		Do ("touch 180 320", "wait 1");   // the tutorial's two bots come on the ship's line
-		GameController c = Controller;
+		GameController c = Game;
 		Assert.Equal (2, c.kills);
 		Assert.Equal (c.distanceRan + c.kills, c.score);
 		Assert.Equal (c.score.ToString ("0000000"), Text ("GUI/HUD/Score/Counter"));
@@ -87,18 +87,18 @@ public class JobTests : GameTest
 		Host.Run (4);
 		Transform cam = Camera.main.transform;
 		Assert.True (cam.position.x < 150);
-		Assert.Null (Controller.activePack);
+		Assert.Null (Game.activePack);
 		Assert.NotEmpty (PacksPlaced (2));
-		Assert.Equal (1, Controller.difficulty);
+		Assert.Equal (1, Game.difficulty);
 		// flying to the world's end takes two minutes: the camera goes near it
 		cam.position = new Vector3 (1100, 0, 0);
 		Host.Run (2);
-		Assert.Equal (3, Controller.difficulty);
-		int distance = Controller.distanceRan;
+		Assert.Equal (3, Game.difficulty);
+		int distance = Game.distanceRan;
 		Host.Run (2);   // the ship meets the world's end
 		Assert.InRange (cam.position.x, 100, 150);
-		Assert.True (Controller.distanceRan > distance);
-		Assert.Equal (3, Controller.difficulty);
+		Assert.True (Game.distanceRan > distance);
+		Assert.Equal (3, Game.difficulty);
 		// no new pack until the camera passes the tunnel again
 		Assert.Empty (PacksPlaced (0.5f));
 		Assert.NotEmpty (PacksPlaced (2));
@@ -225,7 +225,7 @@ public class JobTests : GameTest
 		Assert.Equal (active.GetChild (0).GetComponent<MissionConfig> ().GetDescription (), Text ("GUI/EndMenu/EndMissionsMenu/Mission1/Checkbox/Label"));
 		Click ("GUI/EndMenu/EndMissionsMenu/OK");
 		Host.Run (2);
-		GameController c = Controller;
+		GameController c = Game;
 		Assert.Equal (c.score.ToString ("0000000"), Text ("GUI/EndMenu/MainEndMenu/Score"));
 		Assert.Equal (c.coinsCollected.ToString ("0000000"), Text ("GUI/EndMenu/MainEndMenu/Coins"));
 		Assert.Equal ("0000001", Text ("GUI/EndMenu/MainEndMenu/Kills"));
@@ -238,7 +238,7 @@ public class JobTests : GameTest
 		Host.Run (5);
 		Assert.Equal (2, Application.loadedLevel);
 		Assert.True (Active ("GUI/HUD"));
-		Assert.True (Controller.distanceRan > 0);
+		Assert.True (Game.distanceRan > 0);
 		NoErrors ();
 	}
 
@@ -295,16 +295,6 @@ public class JobTests : GameTest
 		NoErrors ();
 	}
 
-	static GameController Controller
-	{
-		get { return GameObject.FindWithTag ("GameController").GetComponent<GameController> (); }
-	}
-
-	static Transform Ship
-	{
-		get { return GameObject.FindWithTag ("MainPlayer").transform; }
-	}
-
 	static float Alpha (string path)
 	{
 		return GameObject.Find (path).GetComponent<UISprite> ().color.a;
@@ -333,11 +323,11 @@ public class JobTests : GameTest
 	static List<Transform> PacksPlaced (float seconds)
 	{
 		List<Transform> placed = new List<Transform> ();
-		Transform last = Controller.activePack;
+		Transform last = Game.activePack;
 		for (int i = 0; i < seconds * Host.FrameRate; i++)
 		{
 			Host.Step ();
-			Transform pack = Controller.activePack;
+			Transform pack = Game.activePack;
 			if (pack != last)
 			{
 				Assert.InRange (pack.position.x - Camera.main.transform.position.x, 11.5f, 12.5f);

@@ -8,11 +8,6 @@ using Xunit;
 // job in job order, then the rules and error paths those jobs rest on.
 public class MenuJobTests : GameTest
 {
-	static GameController Game
-	{
-		get { return GameObject.FindWithTag ("GameController").GetComponent<GameController> (); }
-	}
-
 	// A store item bought (and equipped) in an earlier session, as StoreItem.SaveInfo keeps it.
 	static void Owned (string item, bool equipped)
 	{

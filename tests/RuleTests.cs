@@ -5,16 +5,6 @@ using Xunit;
 // The rules the jobs rest on, through the game's own classes as the example's scenes join them.
 public class RuleTests : GameTest
 {
-	static GameController Game
-	{
-		get { return GameObject.FindWithTag ("GameController").GetComponent<GameController> (); }
-	}
-
-	static Transform Ship
-	{
-		get { return Game.player.transform; }
-	}
-
 	// A later start (no tutorial) to the menu, with the game scene's challengesChances set
 	// before GameController.Start turns them into ranges.
 	void BootWithChances (params float[] chances)
