@@ -119,6 +119,7 @@ public class MenuJobTests : GameTest
 		PlayerPrefs.SetInt ("GamesPlayed", 3);
 		PlayerPrefs.SetInt ("CurrentLevel", 2);
 		PlayerPrefs.SetString ("Coins1", "COMPLETED");
+		PlayerPrefs.SetInt ("Coins3_PROGRESS", 120);
 		Boot ();
 		Click ("GUI/MainMenu/Stats");
 		Assert.Equal ("001234", Text ("GUI/Stats/BestScore"));
@@ -136,6 +137,8 @@ public class MenuJobTests : GameTest
 		Transform missions = Settings.transform.Find ("[Missions]");
 		Assert.Equal (0, missions.Find ("Completed").childCount);
 		Assert.Equal (3, missions.Find ("Active").childCount);
+		MissionConfig coins = System.Array.Find (missions.GetComponentsInChildren<MissionConfig> (true), m => m.name == "Coins3");
+		Assert.Equal ("0/500", coins.progress);
 		NoErrors ();
 	}
 

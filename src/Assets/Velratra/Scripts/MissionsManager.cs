@@ -97,7 +97,7 @@ public class MissionsManager : MonoBehaviour {
 			miss.parent = miss.GetComponent<MissionConfig>().originalParent;
 			miss.GetComponent<MissionConfig>().completed = false;
 			miss.GetComponent<MissionConfig>().notified = false;
-            miss.GetComponent<MissionConfig>().missionProgress = 0;
+            miss.GetComponent<MissionConfig>().SetMissionProgress(0);
 		}
 		SaveInfo();
 		StartCoroutine("SetNewMissions");
