@@ -331,6 +331,8 @@ public class RuleTests : GameTest
 		Assert.Equal ((int)PowerUpType.Shield, powerups.activePowerup);
 		Assert.True (Active ("_GameCamera/Ship/ShieldBubble"));
 		Assert.True (Active ("GUI/HUD/BuffIcons/Shield"));
+		// past the replaced magnet's own time: it ended with it
+		Host.Run (8);
 		NoErrors ();
 	}
 

@@ -30,6 +30,7 @@ public class Magnetic : MonoBehaviour {
 	}
 
 	void Deactivate(){
+		StopCoroutine("DeactivationSequence");
 		activeFX.SetActive(false);
 		activeFX = null;
 		StopCoroutine("AttractBeam");
