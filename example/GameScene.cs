@@ -52,8 +52,8 @@ public static partial class GameScene
 		BuildCamera ();
 		BuildGUI ();
 		BuildShip ();
-		BuildWorld ();
 		BuildChallenges ();
+		BuildWorld ();
 
 		controller.hud = hud;
 		controller.gameCamera = gameCamera;
@@ -185,14 +185,14 @@ public static partial class GameScene
 		});
 
 		// No more enemy packs near the end, no pack past ChallengesEndPoint; the ship reaching the
-		// end sends the camera back (RepositionTrigger -> GameCamera.Reset).
+		// end sends the camera back (RepositionTrigger -> GameCamera.Reset) and the used packs to where they wait.
 		GameObject endEnemies = Obj ("EndEnemies", null, TunnelEnd - 150, 0, 20);
 		Box (endEnemies, new Vector3 (2, 40, 40), WorldLayer);
 		Add<EndEnemies> (endEnemies, e => e.gameController = controller);
 		controller.challengesEndPoint = Obj ("ChallengesEndPoint", null, TunnelEnd - 40, 0, 0).transform;
 		GameObject reposition = Obj ("WorldReset", null, TunnelEnd + 80, 0, 20);
 		Box (reposition, new Vector3 (200, 40, 40), WorldLayer);
-		Add<RepositionTrigger> (reposition, t => t.resetObjects = new[] { cam.gameObject });
+		Add<RepositionTrigger> (reposition, t => t.resetObjects = new[] { cam.gameObject, challengesRoot });
 	}
 
 	#endregion

@@ -61,6 +61,7 @@ public static partial class GameScene
 		GameObject pack = Obj (name, container);
 		Obj ("EndPos", pack.transform, length, 0, 20);
 		Add<ArcadePack> (pack, a => { a.enemyPack = enemyPack; a.compatibleDifficulties = difficulties; });
+		Add<ResetHandler> (pack);   // the world loop sends it back here
 		return pack.transform;
 	}
 

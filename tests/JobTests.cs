@@ -90,18 +90,22 @@ public class JobTests : GameTest
 		Assert.Null (Game.activePack);
 		Assert.NotEmpty (PacksPlaced (2));
 		Assert.Equal (1, Game.difficulty);
-		// flying to the world's end takes two minutes: the camera goes near it
-		cam.position = new Vector3 (1100, 0, 0);
-		Host.Run (2);
-		Assert.Equal (3, Game.difficulty);
-		int distance = Game.distanceRan;
-		Host.Run (2);   // the ship meets the world's end
+		// a whole lap (about two minutes), the ship held near the top, until the world's end sends the camera back
+		Do ("touch 180 320", "move 180 560");
+		float x = cam.position.x;
+		int distance = 0;
+		for (int i = 0; i < 200 * Host.FrameRate && cam.position.x >= x; i++)
+		{
+			x = cam.position.x;
+			distance = Game.distanceRan;
+			Host.Step ();
+		}
 		Assert.InRange (cam.position.x, 100, 150);
+		// no new pack until the camera passes the tunnel again, then they come as in the first lap
+		Assert.Empty (PacksPlaced (0.5f));
 		Assert.True (Game.distanceRan > distance);
 		Assert.Equal (3, Game.difficulty);
-		// no new pack until the camera passes the tunnel again
-		Assert.Empty (PacksPlaced (0.5f));
-		Assert.NotEmpty (PacksPlaced (2));
+		Assert.True (PacksPlaced (10).Count > 3);
 		NoErrors ();
 	}
 

@@ -37,7 +37,9 @@ public class ArcadePack : MonoBehaviour {
 			SendMessage ("OverrideDeathCounter", nextPack, SendMessageOptions.DontRequireReceiver);
 	}
 
+	// a used pack goes back where it waits (its ResetHandler), as the world loop sends the others
 	public void DeactivateArcade () {
+		SendMessage ("Reset", SendMessageOptions.DontRequireReceiver);
 		gameObject.SetActive (false);
 	}
 
