@@ -119,12 +119,16 @@ public static partial class GameScene
 		return shot;
 	}
 
-	// Special powers in SpecialPowerType order: Hadouken and Laser throw flames (HadoukenPower,
-	// FlameShot) at their levels' range, size and time; the Shockwave petrifies what is near.
+	// Special powers in SpecialPowerType order: the Hadouken throws flames (HadoukenPower, FlameShot)
+	// at its levels' range, size and time, the Laser shots that bounce (BounceShot) twice off what
+	// they hit; the Shockwave petrifies what is near.
 	static void BuildPowers ()
 	{
-		GameObject hadouken = Power ("Hadouken", 4, 0.3f, 5, 25, new float[] { 14, 17, 20 }, new float[] { 1, 1.3f, 1.6f }, new float[] { 2, 3, 4 });
-		GameObject laser = Power ("Laser", 6, 0.2f, 3, 45, new float[] { 20, 22, 24 }, new float[] { 0.6f, 0.7f, 0.8f }, new float[] { 2, 2.5f, 3 });
+		GameObject hadouken = Power<FlameShot> ("Hadouken", 4, 0.3f, 5, 25, new float[] { 14, 17, 20 }, new float[] { 1, 1.3f, 1.6f }, new float[] { 2, 3, 4 });
+		// BounceShot moves a shot by shotSpeed plus the camera's speed (10) each physics frame: 0.8 units
+		GameObject laser = Power<BounceShot> ("Laser", 6, 0.2f, 3, -9.2f, new float[] { 20, 22, 24 }, new float[] { 0.6f, 0.7f, 0.8f }, new float[] { 2, 2.5f, 3 });
+		foreach (ShotConfig shot in laser.GetComponentsInChildren<ShotConfig> (true))
+			shot.bounces = 2;
 
 		// parked far from the play, as its shock sphere rests under it
 		GameObject shock = Obj ("Shockwave", null, 0, -500, 0);
@@ -152,13 +156,13 @@ public static partial class GameScene
 		powers.specialPowers = new[] { hadouken, laser, shock };
 	}
 
-	static GameObject Power (string name, int shots, float fireRate, float damage, float speed, float[] range, float[] scale, float[] time)
+	static GameObject Power<T> (string name, int shots, float fireRate, float damage, float speed, float[] range, float[] scale, float[] time) where T : Component
 	{
 		GameObject power = Obj (name, ship);
 		Add<GunConfig> (power, c => { c.shootingPosition = shootingPos; c.fireFxPos = powerFXPos; c.foleyIndex = -1; });
 		Add<PowerFX> (power, f => { f.gameCamera = gameCamera; f.duration = 0.5f; });
 		for (int i = 0; i < shots; i++)
-			Add<FlameShot> (Shot ("Flame" + (i + 1), power.transform, 0.6f, 90, ShotsLayer, true));
+			Add<T> (Shot ("Shot" + (i + 1), power.transform, 0.6f, 90, ShotsLayer, true));
 		Add<HadoukenPower> (power, h => {
 			h.animationController = shipAnimation;
 			h.powersManager = powers;
