@@ -83,6 +83,14 @@ public abstract class GameTest
 		return Settings.transform.Find ("[Store]/" + path).GetComponent<StoreItem> ();
 	}
 
+	protected static MissionConfig Mission (string name)
+	{
+		foreach (MissionConfig m in Settings.GetComponentsInChildren<MissionConfig> ())
+			if (m.name == name)
+				return m;
+		return null;
+	}
+
 	protected void NoErrors ()
 	{
 		Assert.Empty (Host.Errors);

@@ -90,7 +90,7 @@ public class JobTests : GameTest
 		Assert.Null (Game.activePack);
 		Assert.NotEmpty (PacksPlaced (2));
 		Assert.Equal (1, Game.difficulty);
-		// a whole lap (about two minutes), the ship held near the top, until the world's end sends the camera back
+		// a whole lap (about 100 s), the ship held near the top, until the world's end sends the camera back
 		Do ("touch 180 320", "move 180 560");
 		float x = cam.position.x;
 		int distance = 0;
@@ -340,14 +340,6 @@ public class JobTests : GameTest
 			last = pack;
 		}
 		return placed;
-	}
-
-	static MissionConfig Mission (string name)
-	{
-		foreach (MissionConfig m in Settings.GetComponentsInChildren<MissionConfig> ())
-			if (m.name == name)
-				return m;
-		return null;
 	}
 
 	// Saved progress: the utility is the only one bought, so every power-up pickup gives it

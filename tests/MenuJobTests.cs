@@ -137,8 +137,7 @@ public class MenuJobTests : GameTest
 		Transform missions = Settings.transform.Find ("[Missions]");
 		Assert.Equal (0, missions.Find ("Completed").childCount);
 		Assert.Equal (3, missions.Find ("Active").childCount);
-		MissionConfig coins = System.Array.Find (missions.GetComponentsInChildren<MissionConfig> (true), m => m.name == "Coins3");
-		Assert.Equal ("0/500", coins.progress);
+		Assert.Equal ("0/500", Mission ("Coins3").progress);
 		NoErrors ();
 	}
 
