@@ -76,14 +76,14 @@ public static partial class GameScene
 		shipAnimation.vanityModels = vanityModels;
 		shipAnimation.collision = playerCollision;
 
-		// Guns in WeaponType order, each with its pool of shots.
+		// Guns in WeaponType order, each with its pool of shots (an empty list, as a saved scene has it, until Start fills it).
 		GameObject guns = Obj ("Guns", ship);
 		GameObject normal = Gun ("NormalShotGun", guns.transform, 12);
-		Add<NormalShotGun> (normal, g => { g.fireRate = 0.15f; g.shotDamage = 1; g.shotSpeed = 30; g.playerShot = true; });
+		Add<NormalShotGun> (normal, g => { g.shots = new Transform[0]; g.fireRate = 0.15f; g.shotDamage = 1; g.shotSpeed = 30; g.playerShot = true; });
 		GameObject twin = Gun ("DoubleShotGun", guns.transform, 16);
-		Add<DoubleShotGun> (twin, g => { g.fireRate = 0.15f; g.shotDamage = 1; g.shotSpeed = 30; g.spread = 0.4f; g.playerShot = true; });
+		Add<DoubleShotGun> (twin, g => { g.shots = new Transform[0]; g.fireRate = 0.15f; g.shotDamage = 1; g.shotSpeed = 30; g.spread = 0.4f; g.playerShot = true; });
 		GameObject spread = Gun ("SpreadShotGun", guns.transform, 18);
-		Add<SpreadShotGun> (spread, g => { g.fireRate = 0.18f; g.shotDamage = 1; g.shotSpeed = 30; g.spreadAngle = 12; g.playerShot = true; });
+		Add<SpreadShotGun> (spread, g => { g.shots = new Transform[0]; g.fireRate = 0.18f; g.shotDamage = 1; g.shotSpeed = 30; g.spreadAngle = 12; g.playerShot = true; });
 		weapons.guns = new[] { normal, twin, spread };
 
 		// Vanity effects

@@ -14,10 +14,6 @@ public class FatShot : MonoBehaviour {
     void Activate(PowerupsManager _pUpManager)
     {
         pUpManager = _pUpManager;
-        if (pUpManager.buffed)
-        {
-            duration = duration * 1.5f;
-        }
         playerControl.ActivateFatShot();
         StartCoroutine("DeactivationSequence");
     }
@@ -40,7 +36,7 @@ public class FatShot : MonoBehaviour {
     IEnumerator DeactivationSequence()
     {
         fatOn = true;
-        yield return new WaitForSeconds(duration);
+        yield return new WaitForSeconds(pUpManager.buffed ? duration * 1.5f : duration);
         SendMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
         ReportToManager();
     }

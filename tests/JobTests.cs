@@ -105,7 +105,7 @@ public class JobTests : GameTest
 		Assert.Empty (PacksPlaced (0.5f));
 		Assert.True (Game.distanceRan > distance);
 		Assert.Equal (3, Game.difficulty);
-		Assert.True (PacksPlaced (10).Count > 3);
+		Assert.True (PacksPlaced (33).Count > 7);
 		NoErrors ();
 	}
 
@@ -214,6 +214,12 @@ public class JobTests : GameTest
 	{
 		foreach (string m in new[] { "Coins1", "Kills1", "Distance1" })
 			PlayerPrefs.SetString (m, "COMPLETED_BUT_NOT_CLEARED");
+		// earlier level-ups took the rest of the Kills and Distance groups: the new missions skip them
+		for (int i = 2; i <= 6; i++)
+		{
+			PlayerPrefs.SetString ("Kills" + i, "COMPLETED");
+			PlayerPrefs.SetString ("Distance" + i, "COMPLETED");
+		}
 		Boot ();
 		Ship.GetComponent<PlayerHealth> ().currentLifes = 1;   // three deaths take a minute of play
 		StartRun ();
@@ -226,6 +232,7 @@ public class JobTests : GameTest
 		Transform active = Settings.transform.Find ("[Missions]/Active");
 		Assert.Equal (3, active.childCount);
 		Assert.Equal ("Completed", Mission ("Coins1").transform.parent.name);
+		Assert.Equal ("Active", Mission ("Coins2").transform.parent.name);
 		Assert.Equal (active.GetChild (0).GetComponent<MissionConfig> ().GetDescription (), Text ("GUI/EndMenu/EndMissionsMenu/Mission1/Checkbox/Label"));
 		Click ("GUI/EndMenu/EndMissionsMenu/OK");
 		Host.Run (2);
@@ -271,6 +278,11 @@ public class JobTests : GameTest
 		Assert.Equal (1f, Time.timeScale);
 		Assert.False (Active ("GUI/HUD/PausePanel"));
 		Assert.True (cam.position.x > x);
+		// the Return key pauses, and pressed again resumes
+		Do ("key Return");
+		Assert.Equal (0f, Time.timeScale);
+		Do ("key Return");
+		Assert.Equal (1f, Time.timeScale);
 		Do ("background");
 		Assert.Equal (0f, Time.timeScale);
 		Assert.True (Active ("GUI/HUD/PausePanel"));

@@ -346,7 +346,15 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void LowEnd_At50FpsKeepsQualityAndEffects ()
 	{
-		Boot ();
+		// one slow frame as the measure starts, half a second into the game scene, is not the frame rate
+		Host.Start ();
+		for (int i = 0; i < 1000 && Application.loadedLevel != 2; i++)
+			Host.Step ();
+		Host.Run (0.5f);
+		Host.FrameRate = 10;
+		Host.Step ();
+		Host.FrameRate = 50;
+		Host.Run (10);
 		Assert.Equal (2, QualitySettings.GetQualityLevel ());
 		StartRun ();
 		Assert.True (Active ("GameBG/Nebula"));

@@ -110,6 +110,28 @@ public class RuleTests : GameTest
 		Assert.Equal (new[] { "PowerCrystal" }, packs);
 	}
 
+	[Fact]
+	public void Challenges_CargoShipFleesTheShipsLaneThenLeavesAtItsLanesDepth ()
+	{
+		BootWithChances (0, 0, 100, 0, 0);
+		Click ("GUI/MainMenu/Play");
+		for (int i = 0; i < 3000 && (Game.activePack == null || Game.activePack.name != "CargoShip"); i++)
+			Host.Step ();
+		// the ship in the top lane: the cargo ship runs to the middle or the bottom one
+		Do ("touch 180 320", "move 180 560");
+		Host.Run (1.8f);
+		Transform cargo = GameObject.Find ("_GameCamera/CargoShip").transform;
+		float y = cargo.localPosition.y;
+		// the ship follows it into its lane: it runs again
+		Do ("move 180 " + (y > -1 ? 320 : 100));
+		Host.Run (1.5f);
+		Assert.NotEqual (y, cargo.localPosition.y, 1);
+		// its runs done, it leaves at its lanes' depth
+		Host.Run (2);
+		Assert.Equal (20, cargo.localPosition.z, 1);
+		NoErrors ();
+	}
+
 	#endregion
 
 	#region score
@@ -333,6 +355,24 @@ public class RuleTests : GameTest
 		Assert.True (Active ("GUI/HUD/BuffIcons/Shield"));
 		// past the replaced magnet's own time: it ended with it
 		Host.Run (8);
+
+		// buffed (as by the Disco vanity), each lasts half as long again, every time it comes
+		powerups.buffed = true;
+		PowerUpType[] types = { PowerUpType.IronSkin, PowerUpType.Magnetic, PowerUpType.GhostShell };
+		float[] buffedTimes = { 12, 15, 11.2f };
+		foreach (PowerUpType type in types)
+		{
+			powerups.ActivatePowerUp (type);
+			Host.Run (0.5f);
+		}
+		for (int i = 0; i < types.Length; i++)
+		{
+			powerups.ActivatePowerUp (types[i]);
+			Host.Run (buffedTimes[i] - 0.5f);
+			Assert.Equal ((int)types[i], powerups.activePowerup);
+			Host.Run (1);
+			Assert.Equal (-1, powerups.activePowerup);
+		}
 		NoErrors ();
 	}
 

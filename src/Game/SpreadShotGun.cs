@@ -51,6 +51,7 @@ public class SpreadShotGun : MonoBehaviour {
 			}
 
 		}
+		System.Array.Resize (ref shots, i);
 		
 	}
 
@@ -58,7 +59,7 @@ public class SpreadShotGun : MonoBehaviour {
 
 		shotDamage *= multiplier;
 
-		foreach (Transform child in transform)
+		foreach (Transform child in shots)
 			if (child.gameObject.GetComponent <ShotConfig>())
 				child.gameObject.GetComponent <ShotConfig>().damage = shotDamage;
 

@@ -100,7 +100,10 @@ public class CargoShip : MonoBehaviour {
         {
             yield return new WaitForSeconds(refreshRate);
             int newLane = 0;
-            int playerActiveLane = 1;
+            int playerActiveLane = 0;
+            for(int i = 1; i < playerLanes.Length; i++)
+                if(Mathf.Abs(playerLanes[i].localPosition.y - playerControl.transform.localPosition.y) < Mathf.Abs(playerLanes[playerActiveLane].localPosition.y - playerControl.transform.localPosition.y))
+                    playerActiveLane = i;
             bool willMove = true;
 
             if(lastPlayerActiveLane != -1)
@@ -196,9 +199,9 @@ public class CargoShip : MonoBehaviour {
             randomSide = activeLane;
 
         if(randomSide == 0)
-            deactivationPosition = new Vector3(enemyLanes[0].localPosition.x, enemyLanes[0].localPosition.y + 5, (enemyLanes[0].localPosition.x));
+            deactivationPosition = new Vector3(enemyLanes[0].localPosition.x, enemyLanes[0].localPosition.y + 5, (enemyLanes[0].localPosition.z));
         else if(randomSide == 2)
-            deactivationPosition = new Vector3(enemyLanes[2].localPosition.x, enemyLanes[2].localPosition.y - 5, (enemyLanes[0].localPosition.x));
+            deactivationPosition = new Vector3(enemyLanes[2].localPosition.x, enemyLanes[2].localPosition.y - 5, (enemyLanes[2].localPosition.z));
 
 
         iTween.MoveTo(cargoShip, iTween.Hash("position", deactivationPosition, "islocal", true, "time", runTime * 3));

@@ -91,7 +91,7 @@ public class DeathClaw : MonoBehaviour {
 				}
 				
 
-				chaseSpeed = chaseSpeed * distanceFromPlayer;
+				chaseSpeed = originalSpeed * distanceFromPlayer;
 			}
 			else if(playerTransform.localPosition.x - 2 > deathClaw.transform.localPosition.x)
 			{

@@ -62,13 +62,14 @@ public class DoubleShotGun : MonoBehaviour {
 				i++;
 			}
 		}		
+		System.Array.Resize(ref shots, i);
 	}
 	
 	void DamageOverdrive(float multiplier)
 	{
 		shotDamage = shotDamage * multiplier;
 		
-		foreach(Transform child in transform)
+		foreach(Transform child in shots)
 		{
 			// check if the children is fit for duty as a shot
 			if(child.gameObject.GetComponent<ShotConfig>())

@@ -102,9 +102,12 @@ public class GameController : MonoBehaviour
 float _fps;
 float timeleft = 0.5f;
 
+    while (timeleft > 0) {
     timeleft -= Time.deltaTime;
     accum += Time.timeScale / Time.deltaTime;
     ++frames;
+    yield return null;
+    }
 
         _fps = accum/frames;
 
@@ -218,7 +221,7 @@ float timeleft = 0.5f;
 		while (true)
 		{
 
-			if (Input.GetKeyDown (KeyCode.Return))	PauseGame();
+			if (Input.GetKeyDown (KeyCode.Return))	{ PauseGame(); pauseCalled = true; }
 
 
 			yield return new WaitForSeconds(0.002f);
@@ -380,7 +383,7 @@ float timeleft = 0.5f;
         foreach(float _val in challengesChances)
         {
        	    	
-       	    if(randVal >= challengesChancesRanges[challengesChancesRangesIndex] && randVal <= challengesChancesRanges[challengesChancesRangesIndex+1])
+       	    if(randVal >= challengesChancesRanges[challengesChancesRangesIndex] && randVal < challengesChancesRanges[challengesChancesRangesIndex+1] + 1)
             	relativeIndex = (challengesChancesRangesIndex) - (challengesChancesRangesIndex)/2;
             
             challengesChancesRangesIndex+=2;
@@ -647,10 +650,11 @@ float timeleft = 0.5f;
 
 	void OnGUI ()
 	{
-		if (!gameEnded && paused && Input.GetKeyDown(KeyCode.Return))
+		if (!gameEnded && paused && !pauseCalled && Input.GetKeyDown(KeyCode.Return))
 		{
 			pauseCalled = true;
 			PauseGame();
 		}
+		pauseCalled = false;
 	}
 }

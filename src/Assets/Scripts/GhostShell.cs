@@ -26,8 +26,6 @@ public class GhostShell : MonoBehaviour
 
         playerCollision.ActivateGhost();
 
-        if (pUpManager.buffed)  duration *= 1.5f;
-
         StartCoroutine("DeactivationSequence");
     }
 
@@ -65,7 +63,7 @@ public class GhostShell : MonoBehaviour
     {
         ghostOn = true;
 
-        yield return new WaitForSeconds(duration-2);
+        yield return new WaitForSeconds((pUpManager.buffed ? duration * 1.5f : duration)-2);
 
         GhostMaterial(false);
 

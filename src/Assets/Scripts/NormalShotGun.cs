@@ -52,6 +52,7 @@ public class NormalShotGun : MonoBehaviour {
 				i ++;
 				}	
 			}
+		System.Array.Resize (ref shots, i);
 		
 	}
 	
@@ -59,7 +60,7 @@ public class NormalShotGun : MonoBehaviour {
 		
 		shotDamage *= multiplier;
 		
-		foreach (Transform child in transform)
+		foreach (Transform child in shots)
 			if (child.gameObject.GetComponent <ShotConfig> ())
 				child.gameObject.GetComponent <ShotConfig> ().damage = shotDamage;	
 		

@@ -12,10 +12,6 @@ public class IronSkin : MonoBehaviour {
     private void Activate(PowerupsManager _pUpManager)
     {
         pUpManager = _pUpManager;
-        if (pUpManager.buffed)
-        {
-            duration *= 1.5f;
-        }
         animationControl.Mutation(Shitakes.IronShitake);
         collisionControl.ActivateIronSkin();
         StartCoroutine("DeactivationSequence");
@@ -42,7 +38,7 @@ public class IronSkin : MonoBehaviour {
     IEnumerator DeactivationSequence()
     {
         ironSkinON = true;
-        yield return new WaitForSeconds(duration);
+        yield return new WaitForSeconds(pUpManager.buffed ? duration * 1.5f : duration);
         SendMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
     }
 }

@@ -21,11 +21,6 @@ public class Magnetic : MonoBehaviour {
 		activeFX.transform.parent = playerTransform;
 		activeFX.transform.localPosition = new Vector3(0,0,0);
 
-        if (pUpManager.buffed)
-        {
-            duration *= 1.5f;
-        }
-
 		StartCoroutine("DeactivationSequence");	
 	}
 
@@ -44,7 +39,7 @@ public class Magnetic : MonoBehaviour {
 	IEnumerator DeactivationSequence(){
 		StartCoroutine("AttractBeam");
 
-		yield return new WaitForSeconds(duration);
+		yield return new WaitForSeconds(pUpManager.buffed ? duration * 1.5f : duration);
 		
 		SendMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
 	}

@@ -53,7 +53,7 @@ public class MainMenu : MonoBehaviour {
         
     }
 
-    void FixedUpdate() {
+    void Update() {
         if (Input.GetKeyDown(KeyCode.Escape)) {
             Application.Quit();
         }

@@ -105,11 +105,17 @@ public class MissionsManager : MonoBehaviour {
 
 	IEnumerator SetNewMissions(){
 		List<int> lastParents = new List<int>();
-		while(activeMissions.childCount < 3){
+		int parentsLeft = 0;
+		foreach(Transform parent in missionsParents){
+			if(parent.childCount > 0){
+				parentsLeft++;
+			}
+		}
+		while(activeMissions.childCount < 3 && lastParents.Count < parentsLeft){
 			yield return new WaitForSeconds(.02f);
 			int randomMissionType = Mathf.RoundToInt(Random.value * (missionsParents.Length-1));
 
-			bool validParent = true;
+			bool validParent = missionsParents[randomMissionType].childCount > 0;
 			foreach(int i in lastParents){
 				if(i == randomMissionType){
 					validParent = false;
