@@ -181,12 +181,18 @@ public class JobTests : GameTest
 	{
 		Boot ();
 		StartRun ();
-		Host.Run (5);   // a tutorial bot flies into the ship, which comes back
+		Host.Run (1.1f);   // a tutorial bot flies into the ship
+		SpecialPowersManager powers = Ship.GetComponent<SpecialPowersManager> ();
+		// the bar fills as the ship falls: the lost life takes back the power still charging
+		Ship.GetComponent<PowerBar> ().IncreaseBarPercent (100);
+		Host.Run (3.9f);   // the ship comes back
 		Assert.Equal (1, Settings.hitTimes);
+		Assert.False (powers.hasPower);
 		// a full bar charges the power (the kills that fill it take minutes of play)
 		Ship.GetComponent<PowerBar> ().IncreaseBarPercent (100);
 		Do ("wait 1", "touch 180 320", "wait 0.5");
-		Assert.False (Ship.GetComponent<SpecialPowersManager> ().firing);
+		Assert.True (powers.hasPower);
+		Assert.False (powers.firing);
 		Assert.Equal (0, Settings.plasmaTimes);
 	}
 

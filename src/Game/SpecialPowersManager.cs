@@ -82,7 +82,7 @@ public class SpecialPowersManager : MonoBehaviour {
 
 		if (!active) {
 			active = true;
-			StartCoroutine (ActivatePower (specialPower));
+			StartCoroutine ("ActivatePower", specialPower);
 		}
 
 	}
@@ -148,7 +148,7 @@ public class SpecialPowersManager : MonoBehaviour {
 		
 		StopCoroutine ("ActivatePower");
 		
-		if (hasPower) {
+		if (active) {
 			
 			if (firing) {
 				specialPowers[(int)specialPower].BroadcastMessage ("Deactivate", null, SendMessageOptions.DontRequireReceiver);
