@@ -239,6 +239,16 @@ public class RuleTests : GameTest
 		hadouken.SendMessage ("Buy", GameObject.Find ("StoreGUI/SpecialPowers/Hadouken/Maxed"));
 		Assert.Equal (3, hadouken.currentLevel);
 		Assert.Equal (1500, Store.currentMoney);
+
+		// in the next run the Hadouken throws the flames of its level 3
+		Click ("StoreGUI/SpecialPowers/Back_Btn");
+		Host.Run (1);
+		Click ("StoreGUI/Main/Back_Btn");
+		Host.Run (5);
+		StartRun ();
+		Ship.GetComponent<PowerBar> ().IncreaseBarPercent (100);
+		Do ("wait 1", "tap 180 320", "tap 180 320", "wait 0.5");
+		Assert.Equal (1.6f, Object.FindObjectOfType<FlameShot> ().transform.localScale.x);
 		NoErrors ();
 	}
 

@@ -69,6 +69,7 @@ public class HadoukenPower : MonoBehaviour {
 
 	void Fire() {
 		level = powersManager.specialPowerLevel;
+		Start();
 		deactivated = false;
 		StartCoroutine("FireSequence");
 	}
