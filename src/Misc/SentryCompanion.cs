@@ -24,6 +24,7 @@ public class SentryCompanion : MonoBehaviour {
 
 	// Use this for initialization
 	void Activate () {
+        activated = true;
         initRotation = graphic.rotation;
         recharged = true;
         StartCoroutine("SearchAndDestroy");
@@ -31,6 +32,7 @@ public class SentryCompanion : MonoBehaviour {
 
     void Deactivate()
     {
+        activated = false;
         StopCoroutine("SearchAndDestroy");
     }
 
@@ -45,7 +47,7 @@ public class SentryCompanion : MonoBehaviour {
             {
                 if (target == null)
                 {
-                    if (col.transform.position.x > transform.position.x)
+                    if (col.transform.position.x > transform.position.x + 5)
                     {
                         if (col.gameObject.tag == "Destructable")
                         {
@@ -64,6 +66,7 @@ public class SentryCompanion : MonoBehaviour {
     }
 	
 	void FixedUpdate () {
+        if (!activated) return;
         if (target != null)
         {
             if (target.position.x > transform.position.x + 5)
