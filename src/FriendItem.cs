@@ -67,11 +67,11 @@ public class FriendItem : MonoBehaviour {
                 portrait.material = mMat;
                 mMat.mainTexture = mTex;
             }
-            conn.Dispose();
         }
         // Error
         else {
             Debug.Log ( "Error loading texture: " + conn.error  );
         }
+        conn.Dispose();
     }
 }

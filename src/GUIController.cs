@@ -15,7 +15,7 @@ public class GUIController : MonoBehaviour {
                 guiPanels[i].SetActive(true);
                 guiPanels[i].SendMessage("Activate", SendMessageOptions.DontRequireReceiver);
             }
-            else
+            else if (i != panelID)
             {
                 guiPanels[i].SetActive(false);
             }

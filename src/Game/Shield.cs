@@ -68,11 +68,12 @@ public class Shield : MonoBehaviour {
 			loosingHP = true;
 		}
 		else {
-			yield return null;
+			yield break;
 		}
 		
 		yield return new WaitForSeconds (shieldDeatchDelay);
 		
+		loosingHP = false;
 		currentShieldHP --;
 		
 		if (currentShieldHP <= 0) {

@@ -60,7 +60,7 @@ public class RotateInPlace : MonoBehaviour {
         while (true)
         {
             yield return new WaitForSeconds(0.1f);
-            rotationTransform.Rotate(new Vector3(x * Time.deltaTime, y * Time.deltaTime, z * Time.deltaTime));
+            rotationTransform.Rotate(new Vector3(x * 0.1f, y * 0.1f, z * 0.1f));
         }
     }
 

@@ -275,7 +275,7 @@ public class PlayerControl : MonoBehaviour {
                             }
 
                         }
-                        if (fireSpecialShot)
+                        if (fireSpecialShot && canShoot)
                         {
                             fireSpecialShot = false;
                             StopCoroutine("WaitForSpecialShot");

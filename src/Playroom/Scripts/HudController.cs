@@ -51,7 +51,7 @@ public class HudController : MonoBehaviour {
 
 	void Start () {        
         gameSettings = GameObject.FindWithTag("GameSettings").GetComponent<GameSettings>();
-        percentTrigger = 100 / leds.Length;
+        percentTrigger = 100f / leds.Length;
 	}
 
     void OnEnable()
@@ -221,6 +221,8 @@ public class HudController : MonoBehaviour {
         } else {
             Debug.Log("Error loading texture: " + conn.error);
         }
+        conn.Dispose();
+        loadingPic = false;
     }
 
     public void UpdateCoins(float coins) {
