@@ -131,11 +131,11 @@ public class HadoukenPower : MonoBehaviour {
 			animationController.SpecialPowerInstantShot();
 			//-- Getting the Shot and Settings its XYZ on the Shooting Position 
 			Transform activeShotTransform = thisTransform.GetChild(activeShot);
-			activeShotTransform.transform.position = config.shootingPosition.position;
+			activeShotTransform.position = config.shootingPosition.position;
 			if(stickyShot) {
-				activeShotTransform.transform.parent = playerControl.transform;
+				activeShotTransform.parent = playerControl.transform;
 			} else {
-				activeShotTransform.transform.parent = playerControl.transform.root;
+				activeShotTransform.parent = playerControl.transform.root;
 			}
 			activeShotTransform.gameObject.SetActive(true);
 			activeShotTransform.gameObject.SendMessage("Activate", SendMessageOptions.DontRequireReceiver);

@@ -30,7 +30,7 @@ public class Shield : MonoBehaviour {
 
 	public void Deactivate () {
 
-		shieldObj.transform.parent = transform;
+		shieldObj.parent = transform;
 		shieldObj.localPosition = Vector3.zero;
 		
 		if (shatteredShieldObj != null) {

@@ -22,7 +22,7 @@ public class SingleUseItems : MonoBehaviour {
 	
 	void CheckSingleUse () {
 		
-		int singleUseItemsCount = GetSingleUseItems();
+		GetSingleUseItems();
 		
 	}
 		

@@ -42,7 +42,7 @@ public class SentryCompanion : MonoBehaviour {
         {
             yield return new WaitForSeconds(0.4f);
             
-            targets = Physics.OverlapSphere(transform.position, range, (int)affectedLayer);
+            targets = Physics.OverlapSphere(transform.position, range, affectedLayer);
             foreach (Collider col in targets)
             {
                 if (target == null)

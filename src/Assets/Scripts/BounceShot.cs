@@ -38,10 +38,10 @@ public class BounceShot : MonoBehaviour
 
     void Activate()
     {
-        config = (ShotConfig)this.GetComponent<ShotConfig>();
+        config = GetComponent<ShotConfig>();
         bounces = config.bounces;
         bouncedTimes = 0;
-        thisTransform = this.transform;
+        thisTransform = transform;
         activated = true;         
 
     }

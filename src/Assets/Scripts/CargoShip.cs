@@ -75,11 +75,7 @@ public class CargoShip : MonoBehaviour {
         {
             List<int> availablePowerups = pUpManager.GetAvailablePowerups();
             Debug.Log("PUPS LIST: " + availablePowerups);
-            int availablePowerupsCount = 0;
-            foreach (int item in availablePowerups)
-            {
-                availablePowerupsCount++;
-            }
+            int availablePowerupsCount = availablePowerups.Count;
             Debug.Log("PUPS SIZE: " + availablePowerupsCount);
             pUpType = availablePowerups[Mathf.RoundToInt(Random.value * (availablePowerupsCount - 1))];
 
@@ -110,7 +106,7 @@ public class CargoShip : MonoBehaviour {
                 if(lastPlayerActiveLane == playerActiveLane)
                     willMove = false;
 
-            if(dummy == true)
+            if(dummy)
                 if(Random.value < 0.2f)
                     willMove = false;
 

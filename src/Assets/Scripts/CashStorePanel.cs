@@ -25,7 +25,7 @@ public class CashStorePanel : MonoBehaviour
             extraPanel.SetActive(true);
             
 		store		   = GameObject.FindWithTag("GameSettings").transform.Find("[Store]").gameObject.GetComponent<StoreManager>();
-		gameSettings   = GameObject.FindWithTag("GameSettings").GetComponent<GameSettings>() as GameSettings;
+		gameSettings   = GameObject.FindWithTag("GameSettings").GetComponent<GameSettings>();
 
 
         tpLabel.text    = store.GetTechpoints();

@@ -107,7 +107,7 @@ public class DeathClaw : MonoBehaviour {
 			}
 			
 			fwd = deathClaw.transform.TransformDirection(Vector3.forward);
-            deathClaw.transform.position -= -fwd * (chaseSpeed * Time.deltaTime);
+            deathClaw.transform.position += fwd * (chaseSpeed * Time.deltaTime);
 		}
 	}
 	

@@ -59,7 +59,7 @@ public class GroupBot : MonoBehaviour {
 				if(target.localPosition.y +2 >= transform.localPosition.y)
 				{
 					//DIVE
-					thisTransform.position -= -fwd * (movementSpeed*Time.deltaTime) ; 
+					thisTransform.position += fwd * (movementSpeed*Time.deltaTime) ; 
 				}
 				else
 				{
@@ -71,7 +71,7 @@ public class GroupBot : MonoBehaviour {
 				if(target.localPosition.y-2 <= transform.localPosition.y)
 				{
 					//DIVE
-					thisTransform.position -= -fwd * (movementSpeed*Time.deltaTime) ; 
+					thisTransform.position += fwd * (movementSpeed*Time.deltaTime) ; 
 				}
 				else
 				{

@@ -44,7 +44,7 @@ public class GunConfig : MonoBehaviour {
         }
 		
 
-			GameObject sparkle = (GameObject)CFX_SpawnSystem.GetNextObject( fireFX , true );
+			GameObject sparkle = CFX_SpawnSystem.GetNextObject( fireFX , true );
 			sparkle.transform.parent = fireFxPos;
 			sparkle.transform.localPosition = Vector3.zero;
 	}

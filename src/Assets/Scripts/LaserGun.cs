@@ -64,7 +64,7 @@ public class LaserGun : MonoBehaviour {
             {
                 Transform activeShotTransform = thisTransform.GetChild(0);
                 activeShotTransform.parent = config.shootingPosition;
-                activeShotTransform.transform.position = config.shootingPosition.position;
+                activeShotTransform.position = config.shootingPosition.position;
                 activeShotTransform.gameObject.SetActive(true);
                 activeShotTransform.gameObject.SendMessage("Activate", SendMessageOptions.DontRequireReceiver);
             }

@@ -288,7 +288,7 @@ public class StoreItem : MonoBehaviour
             _pass = storeManager.BuyItem(TPPrices[currentLevel], false);
         }
 
-        if (_pass && _isRL == false)
+        if (_pass && !_isRL)
         {
             if (isEquippable)
             {
@@ -320,7 +320,7 @@ public class StoreItem : MonoBehaviour
         else
         {
             AudioManager.PlayFoley(2);
-            if(_isRL == false)
+            if(!_isRL)
             {
                 buttonObj.SendMessageUpwards("RequestStore", SendMessageOptions.DontRequireReceiver);
             }
