@@ -39,23 +39,23 @@ public class PowerupsManager : MonoBehaviour {
 		}
 
 		if (changePowerup) {
-			if(activePowerup == 1)
+			if(activePowerup == (int)PowerUpType.Shield)
             {
 				missions.PlayerProcceededOnMission("supershield");
             }
-			else if(activePowerup == 2)
+			else if(activePowerup == (int)PowerUpType.IronSkin)
             {
 				missions.PlayerProcceededOnMission("ironskin");
 			}
-			else if(activePowerup == 3)
+			else if(activePowerup == (int)PowerUpType.Magnetic)
             {
 				missions.PlayerProcceededOnMission("magnetic");
 			}
-			else if(activePowerup == 4)
+			else if(activePowerup == (int)PowerUpType.LemonAid)
             {
 				missions.PlayerProcceededOnMission("lemonaid");
 			}
-			else if(activePowerup == 5)
+			else if(activePowerup == (int)PowerUpType.FullMultiplier)
             {
 				missions.PlayerProcceededOnMission("instamultiplier");
 			}
@@ -87,9 +87,9 @@ public class PowerupsManager : MonoBehaviour {
 
     private bool ProcessNewPowerup(int newPUp)
     {
-		if (newPUp == 0 && activePowerup == 1) {
+		if (newPUp == (int)PowerUpType.ExtraLife && activePowerup == (int)PowerUpType.Shield) {
 			DeactiveActivePup();
-			activePowerup = 1;
+			activePowerup = (int)PowerUpType.Shield;
             return true;
         }
         

@@ -44,7 +44,7 @@ public class RandomDrop : MonoBehaviour {
                     canAdd = false;
                 }
                 UnityEngine.Debug.Log("CAN ADD: " + canAdd);
-                if (weaponManager.activeWeapon == WeaponType.SpreadShot && i == 4 )
+                if (weaponManager.activeWeapon == WeaponType.SpreadShot && i == (int)PowerUpType.LemonAid )
                 {
                     canAdd = false;
                 }

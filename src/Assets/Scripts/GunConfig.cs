@@ -38,7 +38,7 @@ public class GunConfig : MonoBehaviour {
 		
 
         
-        if(playerAnimation != null && (int)playerAnimation.activeShitake == 0 )
+        if(playerAnimation != null && playerAnimation.activeShitake == Shitakes.NormalShitake )
         {
         	if(playerAnimation.activeVanity == 2 || playerAnimation.activeVanity == 3 ) return;
         }

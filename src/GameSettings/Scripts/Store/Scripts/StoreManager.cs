@@ -127,7 +127,7 @@ public class StoreManager : MonoBehaviour
     // bought level 1 is index 0 of the powers' per-level arrays
     public List<int> GetEquippedPower()
     {
-        int power = 0;
+        int power = (int)SpecialPowerType.Hadouken;
         for (int i = 0; i < specialPowers.Length; i++)
         {
             if (specialPowers[i].equiped)
