@@ -13,11 +13,11 @@ public class FriendItem : MonoBehaviour {
 
     private bool loadingPic;
 
-    public void ConfigureID(string _id, string name)
+    public void ConfigureID(string _id, string playerName)
     {
         loadingPic = false;
         playerID = _id;
-        displayName = name;
+        displayName = playerName;
         transform.Find("Label").gameObject.GetComponent<UILabel>().text = displayName;
         portrait = transform.Find("portrait_bg").gameObject.GetComponent<UITexture>();
     }

@@ -34,7 +34,7 @@ public class GUIElementAnimation : MonoBehaviour {
 
     public bool move;
 
-    private string dir;
+    private string axis;
 
     public Directions direction;
 
@@ -63,7 +63,7 @@ public class GUIElementAnimation : MonoBehaviour {
             switch (direction)
             {
                 case Directions.up:
-                    dir = "y";
+                    axis = "y";
                     Vector3 cameraPos = ( GUICam.ScreenToWorldPoint(new Vector3 ( 0, 0, GUICam.nearClipPlane ) ));
                     if (anchored)
                     {
@@ -82,7 +82,7 @@ public class GUIElementAnimation : MonoBehaviour {
                     }
                     break;
                 case Directions.down:
-                    dir = "y";
+                    axis = "y";
                     cameraPos = (GUICam.ScreenToWorldPoint(new Vector3(GUICam.pixelWidth, 0, GUICam.nearClipPlane)));
                     if (anchored)
                     {
@@ -100,7 +100,7 @@ public class GUIElementAnimation : MonoBehaviour {
                     }
                     break;
                 case Directions.left:
-                    dir = "x";
+                    axis = "x";
                     cameraPos = (GUICam.ScreenToWorldPoint(new Vector3(0, 0, GUICam.nearClipPlane)));
                     if (anchored)
                     {
@@ -118,7 +118,7 @@ public class GUIElementAnimation : MonoBehaviour {
                     }
                     break;
                 case Directions.right:
-                    dir = "x";
+                    axis = "x";
                     cameraPos = (GUICam.ScreenToWorldPoint(new Vector3(GUICam.pixelWidth, 0, GUICam.nearClipPlane)));
                     if (anchored)
                     {
@@ -187,7 +187,7 @@ public class GUIElementAnimation : MonoBehaviour {
         }
         if (move)
         {
-            iTween.MoveTo ( gameObject, iTween.Hash ( dir, hidingMovementAmount, "time", animationDuration, "delay",
+            iTween.MoveTo ( gameObject, iTween.Hash ( axis, hidingMovementAmount, "time", animationDuration, "delay",
                                                                         animationHideDelay, "easetype", iTween.EaseType.easeOutExpo ) );
         }
 

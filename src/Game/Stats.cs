@@ -52,9 +52,9 @@ public class Stats : MonoBehaviour {
 			minutes = Mathf.FloorToInt (minutes % 60);
 		}
 		
-		int milliseconds = Mathf.FloorToInt(time * 10 % 10);
+		int tenths = Mathf.FloorToInt(time * 10 % 10);
 		
-		return string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, seconds, milliseconds);
+		return string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, seconds, tenths);
 
 	}
 	

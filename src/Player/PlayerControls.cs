@@ -253,8 +253,8 @@ public class PlayerControl : MonoBehaviour {
                 if (Input.GetButton("Fire1"))
                 {
                     //for touch use the finger as touch
-                    Ray touchRay = gameCamera.gameObject.GetComponent<Camera>().ScreenPointToRay(new Vector3(Input.mousePosition.x , Input.mousePosition.y, 20));
-                    Vector3 mousePos = touchRay.GetPoint(20);
+                    Ray mouseRay = gameCamera.gameObject.GetComponent<Camera>().ScreenPointToRay(new Vector3(Input.mousePosition.x , Input.mousePosition.y, 20));
+                    Vector3 mousePos = mouseRay.GetPoint(20);
                     mousePos = gameCamera.transform.InverseTransformPoint(mousePos);
                     Vector3 rangePos = gameCamera.transform.InverseTransformPoint(grabAreaPoint.position);
 

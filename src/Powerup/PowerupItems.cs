@@ -9,17 +9,17 @@ public class PowerupItems : MonoBehaviour {
 	//info to send to the PowerUpItems
 	public List<int> GetPowerups ()
 	{
-		List<int> powerupsEn = new List<int> ();
+		List<int> enabledPowerups = new List<int> ();
 		for (int i = 0; i < powerups.Length; i++) {
 			if (powerups[i].gameObject.GetComponent<StoreItem>().state == StoreItemState.BOUGHT)
             {
 				Debug.Log("ACTIVEPUP: " + i);
-				powerupsEn.Add (i);
+				enabledPowerups.Add (i);
             }
 		}
 
-		Debug.Log (powerupsEn);
-		return powerupsEn;
+		Debug.Log (enabledPowerups);
+		return enabledPowerups;
 
 	}
 }

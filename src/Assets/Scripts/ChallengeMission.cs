@@ -24,9 +24,9 @@ public class ChallengeMission : MonoBehaviour
 		}
 	}
 
-	void IncrementMission(string _type)
+	void IncrementMission(string missionID)
 	{
-		if(type == _type)
+		if(missionID == type)
 		{
 			currentWins ++;
 			//Set the progress

@@ -412,37 +412,37 @@ float timeleft = 0.5f;
 		if(!isTutorial)
 		{
 			
-        float availablePistonX = (challengesEndPoint.position.x - challengePosition.position.x);
+        float availableDistance = (challengesEndPoint.position.x - challengePosition.position.x);
             
         ArrayList validPacksArray = new ArrayList();
 
         foreach (Transform packInContainer in challengesContainers[relativeIndex])
         {
-            float packEntranceX = packInContainer.gameObject.GetComponent<ArcadePack>().GetChallengeDistance();
+            float packDistance = packInContainer.gameObject.GetComponent<ArcadePack>().GetChallengeDistance();
             
-            if (packEntranceX <= availablePistonX && packInContainer != lastActivePack)
+            if (packDistance <= availableDistance && packInContainer != lastActivePack)
             {
-            	bool visible = false;
-            	Vector3 rightCameraPoint = Camera.main.ScreenToWorldPoint(new Vector3(0, Camera.main.pixelHeight/2, 20));
+            	bool isAvailable = false;
+            	Vector3 leftCameraPoint = Camera.main.ScreenToWorldPoint(new Vector3(0, Camera.main.pixelHeight/2, 20));
             	
             	ArcadePack aPack = packInContainer.gameObject.GetComponent<ArcadePack>();
             	
             	if(!aPack.enemyPack)
             	{
-            		if(packInContainer.Find("EndPos").position.x < rightCameraPoint.x)	visible = true;
+            		if(packInContainer.Find("EndPos").position.x < leftCameraPoint.x)	isAvailable = true;
             	}
             	else
             	{
-            		if(packInContainer.position.x < rightCameraPoint.x)	visible = true;
+            		if(packInContainer.position.x < leftCameraPoint.x)	isAvailable = true;
             	}
             	
-            	if(aPack.enemyPack && !canLoadEnemies) visible = false;
+            	if(aPack.enemyPack && !canLoadEnemies) isAvailable = false;
             	
             	bool isValidForDifficulty = false;
             	for(int i = 0; i < aPack.compatibleDifficulties.Length; i++)
             		if(aPack.compatibleDifficulties[i] == difficulty) isValidForDifficulty = true;
             	
-            	if(visible && isValidForDifficulty) validPacksArray.Add(packInContainer);
+            	if(isAvailable && isValidForDifficulty) validPacksArray.Add(packInContainer);
             }
         }
 
@@ -456,9 +456,9 @@ float timeleft = 0.5f;
        		return;
 		}
 		
-        float tRandHit = (int) Mathf.Round(Random.value * (validPacksArray.Count-1));
+        int randomIndex = (int) Mathf.Round(Random.value * (validPacksArray.Count-1));
         
-        activePack = (Transform) validPacksArray[(int)tRandHit];
+        activePack = (Transform) validPacksArray[randomIndex];
         
         lastActivePack = activePack;
 		}
@@ -537,14 +537,14 @@ float timeleft = 0.5f;
 	
 	public void CollectCoin (int coinVal)
 	{
-		int val = 1;
+		int coinMultiplier = 1;
 		
 		if(doubleCoins)
 		{
-			val = 2;
+			coinMultiplier = 2;
 		}
 		
-		coinsCollected += (coinVal * val);
+		coinsCollected += (coinVal * coinMultiplier);
 		
 		missions.PlayerProcceededOnMission("coins");
 	}
@@ -600,9 +600,9 @@ float timeleft = 0.5f;
 		}
 	}
 	
-	public void IncreaseDistanceBase (float newBase)
+	public void IncreaseDistanceBase (float distance)
 	{
-		distanceBase += (int)newBase;
+		distanceBase += (int)distance;
 	}
 	
   	public void IncreaseKills (string enemyType)

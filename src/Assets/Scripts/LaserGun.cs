@@ -33,13 +33,13 @@ public class LaserGun : MonoBehaviour {
 		//instatiate individual configs
 		foreach(Transform shot in transform){
 			if(shot.gameObject.GetComponent<ShotConfig>()){
-				ShotConfig sht = shot.gameObject.GetComponent<ShotConfig>();
-				sht.damage = shotDamage;
-				sht.shotSpeed = shotSpeed;
-				sht.passThrough = passThrough;
-				sht.playerShot = playerShot;
-				sht.initShotSpeed = shotSpeed;
-				sht.shotScaleAmount = shotScaleAmount;
+				ShotConfig shotConfig = shot.gameObject.GetComponent<ShotConfig>();
+				shotConfig.damage = shotDamage;
+				shotConfig.shotSpeed = shotSpeed;
+				shotConfig.passThrough = passThrough;
+				shotConfig.playerShot = playerShot;
+				shotConfig.initShotSpeed = shotSpeed;
+				shotConfig.shotScaleAmount = shotScaleAmount;
 			}
 		}
 		

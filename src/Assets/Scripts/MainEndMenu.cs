@@ -46,12 +46,11 @@ public class MainEndMenu : MonoBehaviour {
         rubiesLabel.text = FormatNumber(gameController.rubiesCollected);
         killsLabel.text = FormatNumber(gameController.kills);
 
-        int canBuySomething = 0;
-        canBuySomething = store.CheckForAvailablePurchases();
-        if (canBuySomething > 0)
+        int availablePurchases = store.CheckForAvailablePurchases();
+        if (availablePurchases > 0)
         {
             storeNotification.SetActive(true);
-            storeNotification.transform.Find("Label").gameObject.GetComponent<UILabel>().text = canBuySomething.ToString();
+            storeNotification.transform.Find("Label").gameObject.GetComponent<UILabel>().text = availablePurchases.ToString();
         }
         else
         {

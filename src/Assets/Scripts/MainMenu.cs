@@ -32,12 +32,11 @@ public class MainMenu : MonoBehaviour {
 
         soundCheckbox.isChecked = AudioManager.soundON;
 
-        int purchasesAble = 0;
-        purchasesAble = store.CheckForAvailablePurchases();
-        if (purchasesAble > 0)
+        int availablePurchases = store.CheckForAvailablePurchases();
+        if (availablePurchases > 0)
         {
             storeNotification.SetActive(true);
-            storeNotification.transform.Find("Label").gameObject.GetComponent<UILabel>().text = purchasesAble.ToString();
+            storeNotification.transform.Find("Label").gameObject.GetComponent<UILabel>().text = availablePurchases.ToString();
         }
         else
         {

@@ -160,13 +160,13 @@ public class MissionsManager : MonoBehaviour {
 	}
 
 	public bool PlayerHasCompletedMissions(){
-		bool completedMissions = false;
+		bool hasCompleted = false;
 		foreach(Transform miss in activeMissions){
 			if(miss.gameObject.GetComponent<MissionConfig>().completed){
-				completedMissions = true;
+				hasCompleted = true;
 			}
 		}
-		return completedMissions;
+		return hasCompleted;
 	}
 
 	public List<MissionConfig> GetAllMissions(){

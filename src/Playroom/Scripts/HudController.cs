@@ -267,10 +267,10 @@ public class HudController : MonoBehaviour {
         pauseMenu.SetActive(false);
     }
 
-    public void DisplayCompletedMissionNotification (string d) {
+    public void DisplayCompletedMissionNotification (string description) {
         AudioManager.PlayFoley(6);
         missionNotification.SetActive(true);
-        missionNotification.transform.Find("Checkbox/Label").GetComponent<UILabel>().text = d;
+        missionNotification.transform.Find("Checkbox/Label").GetComponent<UILabel>().text = description;
         missionNotification.GetComponent<Animation>().Play();
     }
 }

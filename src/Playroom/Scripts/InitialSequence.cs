@@ -28,9 +28,9 @@ public class InitialSequence : MonoBehaviour {
         store = GameObject.FindWithTag("GameSettings").transform.Find("[Store]").GetComponent<StoreManager>();
         int vanityID = store.GetEquippedVanity();
         Debug.Log("Active Vanity: " + vanityID);
-        foreach (GameObject something in sceneShitakes)
+        foreach (GameObject sceneShitake in sceneShitakes)
         {
-            something.SetActive(false);
+            sceneShitake.SetActive(false);
         }
         BGBots.SetActive(false);
         sceneShitakes[vanityID].SetActive(true);

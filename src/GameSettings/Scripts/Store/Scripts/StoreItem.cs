@@ -75,16 +75,16 @@ public class StoreItem : MonoBehaviour
 
         if (isEquippable)
         {
-            int _intToCompare = 0;
+            int _defaultEquipState = 0;
             if (equiped)
             {
-                _intToCompare = 1;
+                _defaultEquipState = 1;
             }
-            if (PlayerPrefs.GetInt(gameObject.name + "_EQUIP_STATE", _intToCompare) == 0)
+            if (PlayerPrefs.GetInt(gameObject.name + "_EQUIP_STATE", _defaultEquipState) == 0)
             {
                 equiped = false;
             }
-            else if (PlayerPrefs.GetInt(gameObject.name + "_EQUIP_STATE", _intToCompare) == 1)
+            else if (PlayerPrefs.GetInt(gameObject.name + "_EQUIP_STATE", _defaultEquipState) == 1)
             {
                 equiped = true;
             }
@@ -364,18 +364,18 @@ public class StoreItem : MonoBehaviour
             }
             if (state != StoreItemState.BOUGHT)
             {
-                float _TParrayToCheck = TPPrices[0];
+                float _tpPrice = TPPrices[0];
                 if (hasLevel)
                 {
-                    _TParrayToCheck = TPPrices[currentLevel];
+                    _tpPrice = TPPrices[currentLevel];
                 }
-                float _rubyArrayToCheck = RubyPrices[0];
+                float _rubyPrice = RubyPrices[0];
                 if (hasLevel)
                 {
-                    _rubyArrayToCheck = RubyPrices[currentLevel];
+                    _rubyPrice = RubyPrices[currentLevel];
                 }
 
-                if (storeManager.currentMoney >= _TParrayToCheck || storeManager.currentRuby >= _rubyArrayToCheck)
+                if (storeManager.currentMoney >= _tpPrice || storeManager.currentRuby >= _rubyPrice)
                 {
                     return true;
                 }
